@@ -14,6 +14,7 @@ public class AudioManager : MonoBehaviour
             sound.source = gameObject.AddComponent<AudioSource>();
             sound.source.clip = sound.clip;
             sound.source.loop = sound.loop;
+            sound.source.volume = sound.volume;
         }
         PlaySound("background");
     }

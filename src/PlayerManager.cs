@@ -42,7 +42,7 @@ public class PlayerManager : MonoBehaviour
         red = false;
         green = false;
         blue = false;
-
+        multiplier = false;
     }
     private void Update()
     {
