@@ -305,7 +305,7 @@ namespace UnityEngine
 
         public static int RandomRange(int min, int max)
         {
-            return random.Next(min, max);
+            return Range(min, max);
         }
     }
 
