@@ -26,6 +26,11 @@ public class PlayerController : MonoBehaviour
     void Update()
     {
         direction.z = forwardSpeed;
+        // On the ground the fall starts again from rest, so gravity builds only while airborne.
+        if (controller.isGrounded)
+        {
+            direction.y = 0;
+        }
         direction.y += Gravity * Time.deltaTime;
 
         if (Input.GetKeyDown(KeyCode.RightArrow) || Input.GetKeyDown(KeyCode.D))

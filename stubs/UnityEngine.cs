@@ -183,12 +183,15 @@ namespace UnityEngine
     public class CharacterController : Collider
     {
         HashSet<Collider> inside = new HashSet<Collider>();
+        public bool isGrounded;
 
         /// <summary>
         /// Moves axis by axis; a solid collider in the way of a step blocks it and is reported as a hit.
+        /// A blocked downward step leaves the controller grounded until its next move.
         /// </summary>
         public void Move(Vector3 motion)
         {
+            isGrounded = false;
             for (int axis = 0; axis < 3; axis++)
             {
                 Vector3 step = new Vector3(axis == 0 ? motion.x : 0, axis == 1 ? motion.y : 0, axis == 2 ? motion.z : 0);
@@ -204,6 +207,7 @@ namespace UnityEngine
                 }
                 else
                 {
+                    isGrounded |= axis == 1 && motion.y < 0;
                     Engine.Send(gameObject, "OnControllerColliderHit", new ControllerColliderHit { gameObject = wall.gameObject });
                 }
             }

@@ -111,6 +111,10 @@ public class GameTests
         Assert.Equal(120, At.z - start, 1);
         Assert.Equal(1.5f, At.y);
         Assert.InRange(camera.position.z - cameraStart, 119, 120);
+        // Off the edge after a long run, the fall starts from rest.
+        Player.transform.position = At + new Vector3(100, 0, 0);
+        Run("wait 1");
+        Assert.InRange(At.y, 1.4f, 1.5f);
     }
 
     [Fact]
